@@ -155,7 +155,7 @@ namespace UnityEngine
 				if (cc is Transform) copy.transform = (Transform)cc;
 			}
 			copy.transform.children = new List<Transform>();
-			copy.transform.parent = null;
+			copy.transform._parent = null;
 			if (parent != null) copy.transform.SetParentLocal(parent);
 			Engine.objects.Add(copy);
 			foreach (Transform child in transform.children.ToArray())

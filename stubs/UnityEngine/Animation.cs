@@ -1,5 +1,7 @@
-// Stand-in for the game engine's animation (UnityEngine). SKELETON: declared only; issue 3 gives
-// the work.
+// Stand-in for the game engine's animation (UnityEngine). The level adds each clip with its length
+// and its effect: what the clip does to the animated object at a clip time (the engine's clips are
+// art; here they are level data). One clip plays at a time; each frame its time moves by
+// deltaTime x speed and its effect is applied. It stops at either end, unless wrapMode is Loop.
 using System;
 using System.Collections.Generic;
 
@@ -11,17 +13,90 @@ namespace UnityEngine
 	{
 		public string name;
 		public float speed = 1, time, length;
+		internal Action<GameObject, float> effect;
+		internal bool playing;
+		internal Animation owner;
 	}
 
 	public class Animation : Behaviour
 	{
 		public WrapMode wrapMode;
 		public bool playAutomatically = true;
-		public AnimationState this[string name] { get { return null; } }
-		public bool Play() { return false; }
-		public bool Play(string animation) { return false; }
-		public void CrossFade(string animation) { }
-		public void Stop() { }
-		public void Stop(string name) { }
+		List<AnimationState> clips = new List<AnimationState>();
+		// Instantiate copies fields, so a copy starts out sharing its original's states: it takes
+		// its own on first use.
+		List<AnimationState> Clips
+		{
+			get
+			{
+				if (clips.Count > 0 && clips[0].owner != this)
+					clips = clips.ConvertAll(s => new AnimationState { name = s.name, speed = s.speed, time = s.time, length = s.length, effect = s.effect, playing = s.playing, owner = this });
+				return clips;
+			}
+		}
+
+		// The host's side: adds a clip; effect applies it to this object at clip time t.
+		public AnimationState AddClip(string name, float length, Action<GameObject, float> effect)
+		{
+			AnimationState state = new AnimationState { name = name, length = length, effect = effect, owner = this };
+			clips = new List<AnimationState>(Clips) { state };
+			return state;
+		}
+
+		public AnimationState this[string name]
+		{
+			get
+			{
+				foreach (AnimationState s in Clips) if (s.name == name) return s;
+				return null;
+			}
+		}
+		public bool isPlaying { get { return Clips.Exists(s => s.playing); } }
+		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.playing; }
+
+		// The first clip added.
+		public bool Play() { return Clips.Count > 0 && Play(clips[0].name); }
+		// Stops the others; a clip already playing goes on from where it is.
+		public bool Play(string animation)
+		{
+			AnimationState state = this[animation];
+			if (state == null) return false;
+			foreach (AnimationState s in Clips) if (s != state) s.playing = false;
+			state.playing = true;
+			return true;
+		}
+		// No blending here: the clip plays at once.
+		public void CrossFade(string animation) { Play(animation); }
+		// Stopping rewinds, as the engine does; the object keeps its pose.
+		public void Stop() { foreach (AnimationState s in Clips) Stop(s.name); }
+		public void Stop(string name)
+		{
+			AnimationState s = this[name];
+			if (s == null) return;
+			s.playing = false;
+			s.time = 0;
+		}
+
+		// The first clip plays when the object starts, unless a script has already played one.
+		void Start()
+		{
+			if (playAutomatically && !isPlaying) Play();
+		}
+
+		void Update()
+		{
+			foreach (AnimationState s in Clips.ToArray())
+			{
+				if (!s.playing) continue;
+				s.time += Time.deltaTime * s.speed;
+				if (wrapMode == WrapMode.Loop) s.time = s.length > 0 ? Mathf.Repeat(s.time, s.length) : 0;
+				else if (s.speed > 0 ? s.time >= s.length : s.speed < 0 && s.time <= 0)
+				{
+					s.time = Mathf.Clamp(s.time, 0, s.length);
+					s.playing = false;
+				}
+				if (s.effect != null) s.effect(gameObject, s.time);
+			}
+		}
 	}
 }

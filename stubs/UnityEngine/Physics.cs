@@ -2,6 +2,7 @@
 // their object's position, sized by the level (rotation and scale ignored). Queries test those
 // boxes; each fixed step moves non-kinematic bodies by their velocity and sends the trigger and
 // collision messages of the pairs that overlap. No forces, gravity or collision response.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -102,10 +103,14 @@ namespace UnityEngine
 			HashSet<(Collider, Collider)> nowTriggers = new HashSet<(Collider, Collider)>();
 			HashSet<(Collider, Collider)> nowTouching = new HashSet<(Collider, Collider)>();
 			List<(Collider, Collider, string)> messages = new List<(Collider, Collider, string)>();
-			for (int i = 0; i < n; i++)
-				for (int j = i + 1; j < n; j++)
+			List<int> movers = new List<int>();
+			for (int k = 0; k < n; k++) if (moving[k]) movers.Add(k);
+			foreach (int k in movers)
+				for (int l = 0; l < n; l++)
 				{
-					if (!(moving[i] || moving[j]) || !Overlap(min[i], max[i], min[j], max[j])) continue;
+					// Each pair with a moving side once, in list order.
+					if ((moving[l] && l <= k) || !Overlap(min[k], max[k], min[l], max[l])) continue;
+					int i = Math.Min(k, l), j = Math.Max(k, l);
 					Collider a = all[i], b = all[j];
 					if (a.gameObject == b.gameObject) continue;
 					var pair = (a, b);

@@ -9,10 +9,10 @@ public class SteerForCohesion : SteerForNeighbors  {
 
 
 	/// <summary>
-	/// Returns the neighbour's world position, not an offset from this vehicle.
+	/// Returns the offset from this vehicle to the neighbour.
 	/// </summary>
 	protected override Vector3 CalculateNeighborContribution (Vehicle other){
-		return other.Position;
+		return other.Position - Vehicle.Position;
 	}
 	
 }

@@ -486,7 +486,7 @@ public class gameHUD : MonoBehaviour {
 					if (Time.time - tapTime[c] < 0.25f) { // tap thresh to rotate to
 						rotStartTime = Time.time;
 						targetRot = FPSCamera.camera.ScreenToWorldPoint(new Vector3 (Input.GetTouch(c).position.x,Input.GetTouch(c).position.y,FPSCamera.camera.farClipPlane));
-						targetRotControl = new Vector3(targetRot.x,FPSControl.position.x,targetRot.z);
+						targetRotControl = new Vector3(targetRot.x,FPSControl.position.y,targetRot.z);
 					}
 					if (weapons[currWeapon].name == "M134") {
 						// The M134 spin animation stops when any finger lifts.
@@ -519,7 +519,7 @@ public class gameHUD : MonoBehaviour {
 							// centre. The offset is ±10 px for the M249 and ±50 px on the first
 							// M134 shot, or ±30 px while it is held.
 							targetRot = FPSCamera.camera.ScreenToWorldPoint(new Vector3 (Random.Range(screenCenter.x-weapControl,screenCenter.x+weapControl),Random.Range(screenCenter.y-weapControl,screenCenter.y+weapControl),FPSCamera.camera.farClipPlane));
-							targetRotControl = new Vector3(targetRot.x,FPSControl.position.x,targetRot.z);
+							targetRotControl = new Vector3(targetRot.x,FPSControl.position.y,targetRot.z);
 							FPSControl.rotation = Quaternion.LookRotation(targetRotControl - FPSControl.position);
 							FPSCamera.rotation = Quaternion. LookRotation (targetRot - FPSCamera.position);
 						}
@@ -569,7 +569,7 @@ public class gameHUD : MonoBehaviour {
 											// the doorway alert instead of the normal target
 											// score.
 											if (inDoorWay > 0) {
-												persistence.scoreGame -= scoreAlert[6].points;
+												persistence.scoreGame += scoreAlert[6].points;
 												scoreAlert[6].starter();
 											}
 											else {
@@ -589,7 +589,7 @@ public class gameHUD : MonoBehaviour {
 								}
 								else {
 									persistence.targetsShotEarlyGame += 1;
-									persistence.scoreGame -= scoreAlert[4].points;
+									persistence.scoreGame += scoreAlert[4].points;
 									scoreAlert[4].starter();
 								}
 							}
@@ -709,7 +709,7 @@ public class gameHUD : MonoBehaviour {
 								weapControl = 30;
 							}
 							targetRot = FPSCamera.camera.ScreenToWorldPoint(new Vector3 (Random.Range(screenCenter.x-weapControl,screenCenter.x+weapControl),Random.Range(screenCenter.y-weapControl,screenCenter.y+weapControl),FPSCamera.camera.farClipPlane));
-							targetRotControl = new Vector3(targetRot.x,FPSControl.position.x,targetRot.z);
+							targetRotControl = new Vector3(targetRot.x,FPSControl.position.y,targetRot.z);
 							FPSControl.rotation = Quaternion.LookRotation(targetRotControl - FPSControl.position);
 							FPSCamera.rotation = Quaternion. LookRotation (targetRot - FPSCamera.position);
 						}
@@ -728,7 +728,7 @@ public class gameHUD : MonoBehaviour {
 												targetC.shot = true;
 												persistence.targetsShotGame += 1;
 												if (inDoorWay > 0) {
-													persistence.scoreGame -= scoreAlert[6].points;
+													persistence.scoreGame += scoreAlert[6].points;
 													scoreAlert[6].starter();
 												}
 												else {
@@ -748,7 +748,7 @@ public class gameHUD : MonoBehaviour {
 									}
 									else {
 										persistence.targetsShotEarlyGame += 1;
-										persistence.scoreGame -= scoreAlert[4].points;
+										persistence.scoreGame += scoreAlert[4].points;
 										scoreAlert[4].starter();
 									}
 								}
@@ -809,7 +809,7 @@ public class gameHUD : MonoBehaviour {
 					// eight characters.
 					if (target.transform.name.Length > 7 && target.transform.name.Substring(1,7) == "Soldier" && Time.time - flagTime > 1) {
 						flagTime = Time.time;
-						persistence.scoreGame -= scoreAlert[3].points;
+						persistence.scoreGame += scoreAlert[3].points;
 						persistence.friendlyFlaggedGame += 1;
 						scoreAlert[3].starter();
 					}
@@ -817,7 +817,7 @@ public class gameHUD : MonoBehaviour {
 						targetController targetC = target.transform.parent.gameObject.GetComponent("targetController") as targetController;
 						if (!targetC.enemyTarget) {
 							flagTime = Time.time;
-							persistence.scoreGame -= scoreAlert[3].points;
+							persistence.scoreGame += scoreAlert[3].points;
 							persistence.friendlyFlaggedGame += 1;
 							scoreAlert[3].starter();
 						}

@@ -40,10 +40,10 @@ public class targetController : MonoBehaviour {
 		}
 		
 		// A target falls only when the player's own camera can't see it but another squad member's
-		// camera can. Slot stackpos is the player's own and is skipped.
+		// camera can. Slot stackpos-1 (stackpos is 1-based) is the player's own and is skipped.
 		if(setup && !childname.renderer.IsVisibleFrom ( gameHUD.FPSCamera.camera )){
 			for(var t = 0; t < 4; t++){
-				if(t != persistence.stackpos && childname.renderer.IsVisibleFrom ( gameHUD.soldiers[t].gobject.camera) && !shot && enemyTarget){ //remember to have the flag on the targets to tell it friend from foe
+				if(t+1 != persistence.stackpos && childname.renderer.IsVisibleFrom ( gameHUD.soldiers[t].gobject.camera) && !shot && enemyTarget){ //remember to have the flag on the targets to tell it friend from foe
 					// Set before the animation so the fall is triggered once and setup cannot
 					// rerun.
 					shot = true; //if the target has been shot it's time to destroy it

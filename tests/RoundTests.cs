@@ -180,11 +180,14 @@ public class RoundTests : IDisposable
 		Assert.Equal(1, Data.targetsShotEarlyGame);
 		Assert.True(Shows("TARGET SHOT EARLY") && Shows("-10"));
 		Assert.Equal(1, Data.friendlyFlaggedGame);
+		// Each penalty changes the score by its alert's -10.
+		Assert.Equal(-20, Data.scoreGame);
 		host.Run("wait 0.8");
 		Assert.Equal(1, Data.friendlyFlaggedGame);
 		host.Run("wait 0.4");
 		Assert.Equal(2, Data.friendlyFlaggedGame);
 		Assert.True(Shows("FRIENDLY FLAGGED"));
+		Assert.Equal(-30, Data.scoreGame);
 
 		// Standing in a trigger box (here the room's entrance) is a doorway.
 		Player.position = Hud.triggers[1].transform.position;
@@ -195,6 +198,7 @@ public class RoundTests : IDisposable
 		Assert.Equal(1, Data.targetsShotGame);
 		Assert.True(Shows("SHOT FROM DOORWAY"));
 		Assert.False(Shows("TARGET SHOT"));
+		Assert.Equal(-40, Data.scoreGame);
 	}
 
 	[Fact]
@@ -207,8 +211,12 @@ public class RoundTests : IDisposable
 		Assert.True(yaw > 5 && yaw < 90);
 		host.Run("drag 400 280 400 100 0.5", "drag 400 280 400 100 0.5");
 		Assert.Equal(300, Hud.FPSCamera.localEulerAngles.x, 1);
+		// Far to the side, where the body's x is far from its height.
+		Player.position = new Vector3(200, 1, 0);
 		host.Run("tap 100 200", "wait 0.3");
 		Assert.True(Player.eulerAngles.y > 270 || Player.eulerAngles.y < yaw - 5);
+		// The body turns horizontally: it stays level.
+		Assert.True(Player.up.y > 0.999f);
 
 		Hud.FPSCamera.localRotation = Quaternion.identity;
 		Player.rotation = Quaternion.identity;
@@ -413,6 +421,27 @@ public class RoundTests : IDisposable
 		Hud.rooms[2].stacked = new[] { 1, 1, 0, 1 };
 		Hud.checkPositionTarget(3);
 		Assert.True(Hud.stackWait);
+	}
+
+	// With stack position 2, slot 2's squad mate is the player's hidden stand-in: its view takes no
+	// target, and slot 3's does.
+	[Fact]
+	public void SquadTakesTargetsThroughEveryMatesViewButThePlayersStandIn()
+	{
+		Play(2);
+		Player.rotation = Quaternion.Euler(0, 180, 0);
+		for (int slot = 1; slot <= 4; slot++) Mate(slot).position = new Vector3(0, 1, -500);
+		Mate(3).position = new Vector3(0, 1, 25);
+		Hud.rooms[2].openTargets();
+		host.Run("wait 2");
+		Assert.Equal(0, Hud.rooms[2].checkTargetsUp());
+
+		Mate(3).position = new Vector3(0, 1, -500);
+		Mate(2).position = new Vector3(0, 1, 39);
+		Hud.rooms[3].openTargets();
+		host.Run("wait 2");
+		Assert.Equal(4, Hud.rooms[3].checkTargetsUp());
+		Assert.False(Hud.targets[5].GetComponent<targetController>().shot);
 	}
 
 	[Fact]

@@ -75,7 +75,7 @@ public class SteeringTests
 		Assert.True(Vector3.Dot(a.transform.forward, Vector3.right) > 0.99f, a.transform.forward.ToString());
 	}
 
-	[Fact(Skip = "issue 6: SteerForCohesion contributes a position, not an offset")]
+	[Fact]
 	public void CohesiveVehicleMovesTowardItsNeighbourWhereverItLies()
 	{
 		Engine.Reset();

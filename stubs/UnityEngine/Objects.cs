@@ -226,7 +226,6 @@ namespace UnityEngine
 			if (value != null) value.children.Add(this);
 		}
 		public Transform root { get { return _parent == null ? this : _parent.root; } }
-		public int childCount { get { return children.Count; } }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 		public Transform Find(string name)
 		{
@@ -260,7 +259,5 @@ namespace UnityEngine
 		}
 		public void LookAt(Vector3 worldPosition) { rotation = Quaternion.LookRotation(worldPosition - position); }
 		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-		public Vector3 TransformPoint(Vector3 point) { return position + rotation * point; }
-		public Vector3 InverseTransformPoint(Vector3 point) { return Quaternion.Inverse(rotation) * (point - position); }
 	}
 }

@@ -15,7 +15,6 @@ namespace UnityEngine
 		public float speed = 1, time, length;
 		internal Action<GameObject, float> effect;
 		internal bool playing;
-		internal Animation owner;
 	}
 
 	public class Animation : Behaviour
@@ -23,52 +22,49 @@ namespace UnityEngine
 		public WrapMode wrapMode;
 		public bool playAutomatically = true;
 		List<AnimationState> clips = new List<AnimationState>();
-		// Instantiate copies fields, so a copy starts out sharing its original's states: it takes
-		// its own on first use.
-		List<AnimationState> Clips
-		{
-			get
-			{
-				if (clips.Count > 0 && clips[0].owner != this)
-					clips = clips.ConvertAll(s => new AnimationState { name = s.name, speed = s.speed, time = s.time, length = s.length, effect = s.effect, playing = s.playing, owner = this });
-				return clips;
-			}
-		}
 
 		// The host's side: adds a clip; effect applies it to this object at clip time t.
 		public AnimationState AddClip(string name, float length, Action<GameObject, float> effect)
 		{
-			AnimationState state = new AnimationState { name = name, length = length, effect = effect, owner = this };
-			clips = new List<AnimationState>(Clips) { state };
+			AnimationState state = new AnimationState { name = name, length = length, effect = effect };
+			clips.Add(state);
 			return state;
+		}
+
+		// A copy made by Instantiate gets its own clip states.
+		internal override Component Copy()
+		{
+			Animation copy = (Animation)base.Copy();
+			copy.clips = clips.ConvertAll(s => new AnimationState { name = s.name, speed = s.speed, time = s.time, length = s.length, effect = s.effect, playing = s.playing });
+			return copy;
 		}
 
 		public AnimationState this[string name]
 		{
 			get
 			{
-				foreach (AnimationState s in Clips) if (s.name == name) return s;
+				foreach (AnimationState s in clips) if (s.name == name) return s;
 				return null;
 			}
 		}
-		public bool isPlaying { get { return Clips.Exists(s => s.playing); } }
+		public bool isPlaying { get { return clips.Exists(s => s.playing); } }
 		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.playing; }
 
 		// The first clip added.
-		public bool Play() { return Clips.Count > 0 && Play(clips[0].name); }
+		public bool Play() { return clips.Count > 0 && Play(clips[0].name); }
 		// Stops the others; a clip already playing goes on from where it is.
 		public bool Play(string animation)
 		{
 			AnimationState state = this[animation];
 			if (state == null) return false;
-			foreach (AnimationState s in Clips) if (s != state) s.playing = false;
+			foreach (AnimationState s in clips) if (s != state) s.playing = false;
 			state.playing = true;
 			return true;
 		}
 		// No blending here: the clip plays at once.
 		public void CrossFade(string animation) { Play(animation); }
 		// Stopping rewinds, as the engine does; the object keeps its pose.
-		public void Stop() { foreach (AnimationState s in Clips) Stop(s.name); }
+		public void Stop() { foreach (AnimationState s in clips) Stop(s.name); }
 		public void Stop(string name)
 		{
 			AnimationState s = this[name];
@@ -85,7 +81,7 @@ namespace UnityEngine
 
 		void Update()
 		{
-			foreach (AnimationState s in Clips.ToArray())
+			foreach (AnimationState s in clips.ToArray())
 			{
 				if (!s.playing) continue;
 				s.time += Time.deltaTime * s.speed;

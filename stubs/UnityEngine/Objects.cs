@@ -182,7 +182,7 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
 		public GUITexture guiTexture { get { return gameObject.guiTexture; } }
 
-		internal Component Copy()
+		internal virtual Component Copy()
 		{
 			Component c = (Component)MemberwiseClone();
 			c.awoken = c.started = false;

@@ -6,11 +6,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class MenuTests : IDisposable
+public class MenuTests : StartTest
 {
-	readonly string prefs = Path.GetTempFileName();
-	readonly StringWriter log = new StringWriter();
-	Host host;
 
 	// GUI points (origin top-left) at the centres of the menu's buttons and the keyboard's keys.
 	static readonly Dictionary<string, string> At = new Dictionary<string, string>
@@ -29,12 +26,6 @@ public class MenuTests : IDisposable
 		{ "a", "99 400" }, { "s", "171 400" },
 	};
 
-	public void Dispose()
-	{
-		PlayerPrefs.path = null;
-		File.Delete(prefs);
-	}
-
 	void Start(params string[] saved)
 	{
 		if (saved.Length > 0) File.WriteAllLines(prefs, saved);
@@ -42,9 +33,6 @@ public class MenuTests : IDisposable
 	}
 
 	void Tap(params string[] names) { host.Run(names.Select(n => "tap " + At[n]).ToArray()); }
-	string Screen { get { return host.Screen(); } }
-	bool Shows(string text) { return Screen.Contains("\"" + text + "\""); }
-	dataPass Data { get { return GameObject.Find("persistence").GetComponent<dataPass>(); } }
 	string Saved { get { return File.ReadAllText(prefs); } }
 
 	[Fact]

@@ -7,22 +7,13 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-public class RoundTests : IDisposable
+public class RoundTests : StartTest
 {
-	readonly string prefs = Path.GetTempFileName();
-	readonly StringWriter log = new StringWriter();
-	Host host;
 
 	// GUI points (origin top-left): the stack positions, and the round's buttons.
 	static readonly string[] Pos = { "", "720 240", "553 240", "380 240", "150 200" };
 	const string Ready = "tap 400 243", Engage = "tap 552 452", Fire = "tap 555 366", Ammo = "tap 80 55",
 		Swap = "tap 217 57", Pause = "tap 780 19", Resume = "tap 286 277", Exit = "tap 528 277";
-
-	public void Dispose()
-	{
-		PlayerPrefs.path = null;
-		File.Delete(prefs);
-	}
 
 	// NEW GAME, a stack position, CONFIRM, the weapon rows tapped (0 M4 .. 7 M134), START: the
 	// tutorial is switched off in the saved prefs, so the Demo loads with its Ready shield.
@@ -37,12 +28,9 @@ public class RoundTests : IDisposable
 	}
 
 	gameHUD Hud { get { return GameObject.Find("gameHUD").GetComponent<gameHUD>(); } }
-	dataPass Data { get { return GameObject.Find("persistence").GetComponent<dataPass>(); } }
 	Transform Player { get { return Hud.FPSControl; } }
 	fpsCollide Fps { get { return Player.GetComponent<fpsCollide>(); } }
 	Transform Mate(int slot) { return Hud.soldierObjects[slot - 1].transform; }
-	string Screen { get { return host.Screen(); } }
-	bool Shows(string text) { return Screen.Contains("\"" + text + "\""); }
 	int Count(string item) { return Regex.Matches(Screen, Regex.Escape(item)).Count; }
 	float Alpha(string text) { return GUI.screen.First(i => i.text == text).alpha; }
 	bool Up(int target) { return Hud.targets[target].active; }

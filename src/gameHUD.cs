@@ -837,6 +837,8 @@ public class gameHUD : MonoBehaviour {
 				}
 			}
 
+		}
+		if (startGame) {
 			if (Input.GetKeyUp(KeyCode.Escape)) {
 				if (!paused) {
 					for (int c = 0;c<4;c++) {
@@ -859,6 +861,8 @@ public class gameHUD : MonoBehaviour {
 				paused = !paused;
 				controls.paused = !controls.paused;
 			}
+		}
+		if (startGame && !paused) {
 			if (Input.GetKeyUp(KeyCode.Menu) || Input.GetKeyUp(KeyCode.M)) {
 				menuControl();
 			}

@@ -237,11 +237,16 @@ public class RoundTests : StartTest
 
 		host.Run("key Escape");
 		Assert.True(Hud.paused && !Hud.soldiers[0].sft.enabled);
-		host.Run(Resume, "wait 6");
+		host.Run("key Escape");
+		Assert.False(Hud.paused || GameObject.Find("FPSController").GetComponent<PlayerRelativeControl>().paused || Shows("RESUME"));
+		Assert.True(Hud.soldiers[0].sft.enabled && Hud.soldiers[2].sft.enabled);
+		host.Run("wait 6");
 		Assert.False(Hud.soldiers[0].sft.enabled); // arrived, waiting for the player
 		host.Run("away", "wait 0.1");
 		Assert.True(Shows("RESUME"));
 		host.Run(Resume);
+		Assert.False(Hud.paused || Hud.soldiers[0].sft.enabled);
+		host.Run("away", "key Escape"); // the back key, too, restarts only the mates the pause froze
 		Assert.False(Hud.paused || Hud.soldiers[0].sft.enabled);
 		host.Run(Pause, Exit);
 		Assert.EndsWith("loaded level mainmenu", log.ToString().Trim());

@@ -332,8 +332,8 @@ public class gameHUD : MonoBehaviour {
 						weapons[currWeapon].gunFire.SetActiveRecursively(false);
 					}
 				}
+				GUI.Label(engageRect,"",persistence.shootSkin.GetStyle("Disengage"));
 				if (weapons[currWeapon].getCurrent() > 0) {
-					GUI.Label(engageRect,"",persistence.shootSkin.GetStyle("Disengage"));
 					if (weapons[currWeapon].getCurrent() > 0) {
 						GUI.Label(fireRect,"",persistence.shootSkin.GetStyle("Shoot"));
 					}

@@ -13,6 +13,10 @@ public class grenade : MonoBehaviour {
 	
 	private void OnCollisionEnter(Collision collision)
 	{
+		// Collision messages reach a disabled behaviour too: enabled marks the grenade spent, so a
+		// second collider touched in the same step, before Destroy, sets off nothing.
+		if (!enabled) return;
+		enabled = false;
     // Only the first contact is used to place the explosion; it is oriented so its up axis follows
     // the surface normal.
     ContactPoint contact = collision.contacts[0];

@@ -402,7 +402,7 @@ public class mainmenu : MonoBehaviour {
 			{
 				if(i == selected)
 				{
-					if(GUI.Button(menuBarRects[i],menuTitles[i],persistence.shootSkin.GetStyle("Item Selected"))) {}
+					if(GUI.Button(menuBarRects[i],menuTitles[i],persistence.shootSkin.GetStyle("Item Selected"))) { if(i == 4) { Application.Quit(); } }
 				}
 				else
 				{
@@ -884,11 +884,14 @@ public class mainmenu : MonoBehaviour {
 			}
 			else if(stackSelect) 
 			{
+				// Escape keeps the chosen position, so its images become the baseline BACK restores.
+				for(int i = 0; i < 4; i++) { stackIndexInit[i] = stackIndex[i]; }
 				stackSelect = false;
 			}
 			else if(keytracker.showKeyboard)
 			{
 				keytracker.showKeyboard = false;	
+				persistence.playerName = playerNameTemp;
 			}
 			else if(selected < 4)
 			{

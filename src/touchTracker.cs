@@ -143,6 +143,7 @@ public class touchTracker : MonoBehaviour {
                         handledTouch0 = true;
                     } else if (tapCandidate.fingerId != fingerDown[0] && tapCandidate.fingerId != fingerDown[1]) {
                         fingerDown[1] = tapCandidate.fingerId;
+                        fingerDownPosition[1] = tapCandidate.position;
                         touch1 = tapCandidate;
                         handledTouch1 = true;
                     }

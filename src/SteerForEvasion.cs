@@ -41,13 +41,13 @@ public class SteerForEvasion : Steering {
 		protected override Vector3 CalculateForce ()
 		{
 				// Points toward the menace; only its length is used below.
-				var moveAwayVector = _menace.Position - Vehicle.Position;
-				var magnitudeOfMoveAway = moveAwayVector.magnitude;
+				var toMenace = _menace.Position - Vehicle.Position;
+				var distanceToMenace = toMenace.magnitude;
 
 				// Time for the menace to cover the distance, capped at PredictionTime, e.g.
 				// distance 20 at speed 5 gives 4 s, capped to 2 if PredictionTime is 2. Zero speed
 				// gives infinity, so the cap applies.
-				var predictionTimeProportionalToDistance = magnitudeOfMoveAway / _menace.Speed;
+				var predictionTimeProportionalToDistance = distanceToMenace / _menace.Speed;
 				var actualPredictionTime = (predictionTimeProportionalToDistance > _predictionTime) ? _predictionTime : predictionTimeProportionalToDistance;
 		
 				var futureMenacePosition = _menace.PredictFuturePosition (actualPredictionTime);

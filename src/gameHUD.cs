@@ -37,7 +37,7 @@ public class gameHUD : MonoBehaviour {
 	fireGrenade fireGrenade;
 	float flagTime;
 	public Transform[] ai1Positions,ai2Positions,ai3Positions,ai4Positions,restacks;
-	float kEraseAccelerationThreshold = 1.5f;
+	float shakeReloadThreshold = 1.5f;
 	public float stackTime;
 	public bool stackWait;
 	void Start() {
@@ -832,7 +832,7 @@ public class gameHUD : MonoBehaviour {
 				// Input.acceleration is in g, so at rest the magnitude is about 1. A jolt of 1.5 g
 				// or more triggers a reload when shake reload is on.
 				float accelValue = Mathf.Sqrt(x*x + y*y + z*z);
-				if (accelValue >= kEraseAccelerationThreshold && !(stringChecker(new string[]{"M249","M134","M203"},weapons[currWeapon].name))) {
+				if (accelValue >= shakeReloadThreshold && !(stringChecker(new string[]{"M249","M134","M203"},weapons[currWeapon].name))) {
 					reloadWeapon();
 				}
 			}
@@ -917,13 +917,13 @@ public class gameHUD : MonoBehaviour {
 		// The player's step is reset to 0 and goes to waypoint 0. A room with no steps sends the
 		// player straight to its restack point.
 		fpscollide.roomStep = 0;
-		int stepAddFPS = persistence.stackpos - 1;
-		if (rooms[moveIndex].getSteps(stepAddFPS) > 0) {
-			fpscollide.Target = rooms[moveIndex].getNextTarget(stepAddFPS,fpscollide.roomStep); //first target
+		int playerSlot = persistence.stackpos - 1;
+		if (rooms[moveIndex].getSteps(playerSlot) > 0) {
+			fpscollide.Target = rooms[moveIndex].getNextTarget(playerSlot,fpscollide.roomStep); //first target
 			wpMarker.transform.position = fpscollide.Target.position;
 		}
 		else {
-			fpscollide.Target = rooms[moveIndex].restack[stepAddFPS];
+			fpscollide.Target = rooms[moveIndex].restack[playerSlot];
 			wpMarker.transform.position = fpscollide.Target.position;
 		}
 		wpMarker.SetActiveRecursively(true);
@@ -968,13 +968,13 @@ public class gameHUD : MonoBehaviour {
 			// marked by fpsNextTarget, so the player must also reach the restack point.
 			rooms[moveIndex].readyToStack[soldierNum]=1;
 			rooms[moveIndex].stacked[soldierNum]= 1;
-			bool statement = true;
+			bool allStacked = true;
 			for (int c = 0;c<4;c++) {
 				if (rooms[moveIndex].stacked[c] == 0) {
-					statement = false;
+					allStacked = false;
 				}
 			}
-			if (statement) {
+			if (allStacked) {
 				stackTime = Time.time;
 				stackWait = true;
 			}
@@ -1007,16 +1007,16 @@ public class gameHUD : MonoBehaviour {
 	/// arrived.
 	/// </summary>
 	public void fpsNextTarget() {
-		int stepAddFPS = persistence.stackpos - 1;
+		int playerSlot = persistence.stackpos - 1;
 		fpscollide.roomStep++;
-		int steps = rooms[moveIndex].getSteps(stepAddFPS);
+		int steps = rooms[moveIndex].getSteps(playerSlot);
 		if (fpscollide.roomStep < steps) { //if not at destination
-			fpscollide.Target = rooms[moveIndex].getNextTarget(stepAddFPS,fpscollide.roomStep);
+			fpscollide.Target = rooms[moveIndex].getNextTarget(playerSlot,fpscollide.roomStep);
 			wpMarker.transform.position = fpscollide.Target.position;
 		}
 		else if (fpscollide.roomStep == steps) {//any mads
-			rooms[moveIndex].readyToStack[stepAddFPS]=1;
-			fpscollide.Target = rooms[moveIndex].restack[stepAddFPS];
+			rooms[moveIndex].readyToStack[playerSlot]=1;
+			fpscollide.Target = rooms[moveIndex].restack[playerSlot];
 			wpMarker.transform.position = fpscollide.Target.position;
 			wpMarker.SetActiveRecursively(false);
 			bool check = true;
@@ -1033,16 +1033,16 @@ public class gameHUD : MonoBehaviour {
 				sendToStack();
 			}
 		} else if (fpscollide.roomStep == steps+1) {// send back to stack
-			rooms[moveIndex].readyToStack[stepAddFPS] = 1;
-			rooms[moveIndex].stacked[stepAddFPS] = 1;
-			bool statement = true;
+			rooms[moveIndex].readyToStack[playerSlot] = 1;
+			rooms[moveIndex].stacked[playerSlot] = 1;
+			bool allStacked = true;
 			wpMarker.SetActiveRecursively(false);
 			for (int c = 0;c<4;c++) {
 				if (rooms[moveIndex].stacked[c] == 0) {
-					statement = false;
+					allStacked = false;
 				}
 			}
-			if (statement) {
+			if (allStacked) {
 				stackTime = Time.time;
 				stackWait = true;
 			}

@@ -116,17 +116,17 @@ public class mainmenu : MonoBehaviour {
 		
 		// Initialize background
 			// Background image is 800x480
-		float fHeight = persistence.sheight*800/480;
-		float fWidth;
-		if(fHeight < persistence.swidth)
+		float fWidth = persistence.sheight*800/480;
+		float fHeight;
+		if(fWidth < persistence.swidth)
 		{
-			fHeight = persistence.swidth;
-			fWidth = fHeight*480/800;
+			fWidth = persistence.swidth;
+			fHeight = fWidth*480/800;
 		}
-		else { fWidth = persistence.sheight; }
+		else { fHeight = persistence.sheight; }
 		// A negative x offset centres the image when its width exceeds the screen. For example, a
 		// 1280 width on an 1100-wide screen gives x = -90.
-		bgRect = new Rect((persistence.swidth-fHeight)*0.5f,0,fHeight,fWidth);
+		bgRect = new Rect((persistence.swidth-fWidth)*0.5f,0,fWidth,fHeight);
 		
 		// Tutorial Group
 		tutorialGroup = new Rect((persistence.swidth-800)*0.5f,(persistence.sheight-480)*0.5f,800,480);

@@ -17,7 +17,7 @@ public class splash : MonoBehaviour {
           // Computed once on the first OnGUI call after Start; the rect is reused after that.
           if(loadDimensions){
                     loadDimensions = false;
-                    float realWidth;
+                    float renderHeight;
                     // Width the 800x480 background needs at full screen height, e.g. height 480
                     // gives 800.
                     int renderWidth = Screen.height * 800 / 480;
@@ -25,12 +25,12 @@ public class splash : MonoBehaviour {
                         renderWidth = Screen.width;
                         // Screen is wider, so fill the width and scale height by 480/800 in
                         // integer maths, e.g. 1000 gives 600.
-                        realWidth = renderWidth * 480 / 800; //make sure our image doesn't become deformed
+                        renderHeight = renderWidth * 480 / 800; //make sure our image doesn't become deformed
                     }else{
-	           			realWidth = Screen.height; 
+	           			renderHeight = Screen.height; 
 	           		}
                     // A negative x crops the image equally on both sides.
-                    bgRect = new Rect((Screen.width - renderWidth) * 0.5f, 0, renderWidth, realWidth);
+                    bgRect = new Rect((Screen.width - renderWidth) * 0.5f, 0, renderWidth, renderHeight);
                 }
                 
                 GUI.DrawTexture(bgRect, persistence.background);

@@ -5,10 +5,10 @@ public class fireGrenade : MonoBehaviour {
 	
 	public void fire()
 	{
-		 Transform grenade2;
+		 Transform launched;
 		 // Spawns at this object's pose and sends it 10 units per second along its local negative
 		 // Z.
-		 grenade2 = Instantiate(grenade,transform.position,transform.rotation) as Transform;
-		 grenade2.rigidbody.velocity = transform.TransformDirection(new Vector3(0, 0, -10));
+		 launched = Instantiate(grenade,transform.position,transform.rotation) as Transform;
+		 launched.rigidbody.velocity = transform.TransformDirection(new Vector3(0, 0, -10));
 	}
 }

@@ -199,10 +199,8 @@ public class gameHUD : MonoBehaviour {
 		flagTime = -2;
 		// Raycasts hit every layer except the ones with bit values 4 and 4096 (layers 2 and 12).
 		// Aim assist only looks at the layer with bit value 8192 (layer 13).
-		LayerMask le = 4;
-		LayerMask lc = 4096;
 		targetMask = 8192;
-		layerMask = ~(le | lc);
+		layerMask = ~(4 | 4096);
 		timePause = 0;
 		inDoorWay = 0;
 	}
@@ -371,11 +369,11 @@ public class gameHUD : MonoBehaviour {
 		}
 		//score alerts
 		for (int c=0;c<scoreAlert.Length;c++) {
-			string textt = "";
+			string sign = "";
 			// Positive points get a leading "+". Negative values already carry "-", and zero shows
 			// no sign.
 			if (scoreAlert[c].points > 0) {
-				textt = "+";
+				sign = "+";
 			}
 			// Each alert fades in over 0.5 s, holds until 1.5 s, then fades out by 2 s after
 			// starter() was called. The factor of 2 maps each half second onto 0..1.
@@ -383,7 +381,7 @@ public class gameHUD : MonoBehaviour {
 				GUI.color = new Color(1,1,1,Mathf.Lerp(0,1,(Time.time - scoreAlert[c].startTime)*2));
 				GUI.BeginGroup(scoreAlert[c].location);
 					GUI.Label(scoreBack,scoreAlert[c].text,persistence.shootSkin.GetStyle(scoreAlert[c].scoreStyle));
-					GUI.Label(scoreNum,textt+scoreAlert[c].points.ToString(),persistence.shootSkin.GetStyle(scoreAlert[c].numStyle));
+					GUI.Label(scoreNum,sign+scoreAlert[c].points.ToString(),persistence.shootSkin.GetStyle(scoreAlert[c].numStyle));
 				GUI.EndGroup();
 				// GUI.color is global to OnGUI, so alpha is reset after every faded alert. Without
 				// this, later widgets would draw faded.
@@ -392,14 +390,14 @@ public class gameHUD : MonoBehaviour {
 			else if (Time.time - scoreAlert[c].startTime > .5f && Time.time - scoreAlert[c].startTime < 1.5) {
 				GUI.BeginGroup(scoreAlert[c].location);
 					GUI.Label(scoreBack,scoreAlert[c].text,persistence.shootSkin.GetStyle(scoreAlert[c].scoreStyle));
-					GUI.Label(scoreNum,textt+scoreAlert[c].points.ToString(),persistence.shootSkin.GetStyle(scoreAlert[c].numStyle));
+					GUI.Label(scoreNum,sign+scoreAlert[c].points.ToString(),persistence.shootSkin.GetStyle(scoreAlert[c].numStyle));
 				GUI.EndGroup();
 			}
 			else if (Time.time - scoreAlert[c].startTime >= 1.5f && Time.time - scoreAlert[c].startTime <= 2) {
 				GUI.color = new Color(1,1,1,Mathf.Lerp(1,0,(Time.time - scoreAlert[c].startTime-1.5f)*2));
 				GUI.BeginGroup(scoreAlert[c].location);
 					GUI.Label(scoreBack,scoreAlert[c].text,persistence.shootSkin.GetStyle(scoreAlert[c].scoreStyle));
-					GUI.Label(scoreNum,textt+scoreAlert[c].points.ToString(),persistence.shootSkin.GetStyle(scoreAlert[c].numStyle));
+					GUI.Label(scoreNum,sign+scoreAlert[c].points.ToString(),persistence.shootSkin.GetStyle(scoreAlert[c].numStyle));
 				GUI.EndGroup();
 				GUI.color = new Color(1,1,1,1);
 			}
@@ -546,12 +544,12 @@ public class gameHUD : MonoBehaviour {
 							fireGrenade.fire();
 						}
 						//check target popped and enter bad data
-						Ray rayq = Camera.main.ScreenPointToRay (screenCenter);
+						Ray ray = Camera.main.ScreenPointToRay (screenCenter);
 						RaycastHit target = new RaycastHit();
 						// The shotgun only scores within 10 units. Other weapons have unlimited
 						// range.
 						float rangeShot = weapons[currWeapon].name == "M1014"?10:Mathf.Infinity;
-						if (Physics.Raycast(rayq,out target,rangeShot,layerMask)) { //if ray hits valid object
+						if (Physics.Raycast(ray,out target,rangeShot,layerMask)) { //if ray hits valid object
 							if (target.transform.name == "popUpTarget 1") {
 								targetController targetC = target.transform.parent.gameObject.GetComponent("targetController") as targetController;
 								// A target that is hit before its setup flag is set counts as shot
@@ -716,9 +714,9 @@ public class gameHUD : MonoBehaviour {
 							shotTime =  Time.time;
 							weapons[currWeapon].gunFire.SetActiveRecursively(true);
 							//check target popped and enter bad data
-							Ray rayq = Camera.main.ScreenPointToRay (screenCenter);
+							Ray ray = Camera.main.ScreenPointToRay (screenCenter);
 							RaycastHit target = new RaycastHit();
-							if (Physics.Raycast(rayq,out target,Mathf.Infinity,layerMask)) { //if ray hits valid object
+							if (Physics.Raycast(ray,out target,Mathf.Infinity,layerMask)) { //if ray hits valid object
 								if (target.transform.name == "popUpTarget 1") {
 									targetController targetC = target.transform.parent.gameObject.GetComponent("targetController") as targetController;
 									if (targetC.setup) {
@@ -802,9 +800,9 @@ public class gameHUD : MonoBehaviour {
 			// flag penalty. This happens at most once per second, gated by flagTime, and applies
 			// whether or not a shot is fired.
 			if (engaged) { // aditional controls excluding finger from firing
-				Ray rayq = Camera.main.ScreenPointToRay (screenCenter);
+				Ray ray = Camera.main.ScreenPointToRay (screenCenter);
 				RaycastHit target = new RaycastHit();
-				if (Physics.Raycast(rayq,out target,Mathf.Infinity,layerMask)) {
+				if (Physics.Raycast(ray,out target,Mathf.Infinity,layerMask)) {
 					// The length check keeps Substring(1,7) from throwing on names shorter than
 					// eight characters.
 					if (target.transform.name.Length > 7 && target.transform.name.Substring(1,7) == "Soldier" && Time.time - flagTime > 1) {
@@ -1322,30 +1320,30 @@ public class gameHUD : MonoBehaviour {
 	/// of nulls.
 	/// </summary>
 	private Transform[] positionArray(int soldier, int count, int cntr) {
-		Transform[] transs = new Transform[count];
+		Transform[] positions = new Transform[count];
 		switch (soldier) {
 			case 1:
-				for (int c = 0; c < transs.Length; c++) {
-					transs[c] = ai1Positions[cntr++];
+				for (int c = 0; c < positions.Length; c++) {
+					positions[c] = ai1Positions[cntr++];
 				}
 				break;
 			case 2:
-				for (int c = 0; c < transs.Length; c++) {
-					transs[c] = ai2Positions[cntr++];
+				for (int c = 0; c < positions.Length; c++) {
+					positions[c] = ai2Positions[cntr++];
 				}
 				break;
 			case 3:
-				for (int c = 0; c < transs.Length; c++) {
-					transs[c] = ai3Positions[cntr++];
+				for (int c = 0; c < positions.Length; c++) {
+					positions[c] = ai3Positions[cntr++];
 				}
 				break;
 			case 4:
-				for (int c = 0; c < transs.Length; c++) {
-					transs[c] = ai4Positions[cntr++];
+				for (int c = 0; c < positions.Length; c++) {
+					positions[c] = ai4Positions[cntr++];
 				}
 				break;
 		}
-		return transs;
+		return positions;
 	}
 	void menuControl() {
 	}
@@ -1369,13 +1367,13 @@ public class gameHUD : MonoBehaviour {
 	/// True if name equals any entry in checks. An empty list gives false.
 	/// </summary>
 	bool stringChecker(string[] checks, string name) {
-		bool retru = false;
+		bool found = false;
 		for(int c = 0;c<checks.Length;c++) {
 			if (checks[c]==name) {
-				retru=true;
+				found=true;
 			}
 		}
-		return retru;
+		return found;
 	}
 
 	/// <summary>
@@ -1383,12 +1381,12 @@ public class gameHUD : MonoBehaviour {
 	/// does not fight the player's steering.
 	/// </summary>
 	bool startLocCheck() {
-		bool retru = true;
+		bool noDrag = true;
 		for (int c = 0; c<10;c++) {
 			if (startLoc[c]!=Vector2.zero) {
-				retru = false;
+				noDrag = false;
 			}
 		}
-		return retru;
+		return noDrag;
 	}
 }

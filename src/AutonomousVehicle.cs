@@ -38,9 +38,7 @@ public class AutonomousVehicle : Vehicle {
 			}
 		}
 
-		var fixedTime = Time.fixedDeltaTime;
-		
-		ApplySteeringForce(totalForce, fixedTime);
+		ApplySteeringForce(totalForce, Time.fixedDeltaTime);
 	}
 
 	#endregion

@@ -13,8 +13,7 @@ public class SteerForSeparation : SteerForNeighbors {
 		float distanceSquared = Vector3.Dot(toOtherVector, toOtherVector);
 		// Points away from the neighbour with length 1/distance, e.g. a neighbour 2 units away
 		// gives 0.5.
-		var scalingFactor = toOtherVector / -distanceSquared;	
-		return scalingFactor;
+		return toOtherVector / -distanceSquared;
 	}
 
 }

@@ -260,7 +260,7 @@ public class gameHUD : MonoBehaviour {
 						GUI.DrawTexture((new Rect(3+(c*5),2,32,32)),persistence.ammoBullet2);
 					}
 					if (clips>0){
-						GUI.Label(ammoClips,(clips).ToString(),persistence.shootSkin.GetStyle("Clip Number"));
+						GUI.Label(ammoClips,clips.ToString(),persistence.shootSkin.GetStyle("Clip Number"));
 					}
 				}
 				else {
@@ -332,9 +332,7 @@ public class gameHUD : MonoBehaviour {
 				}
 				GUI.Label(engageRect,"",persistence.shootSkin.GetStyle("Disengage"));
 				if (weapons[currWeapon].getCurrent() > 0) {
-					if (weapons[currWeapon].getCurrent() > 0) {
-						GUI.Label(fireRect,"",persistence.shootSkin.GetStyle("Shoot"));
-					}
+					GUI.Label(fireRect,"",persistence.shootSkin.GetStyle("Shoot"));
 					GUI.DrawTexture(targetRect,persistence.target);
 				}
 			}
@@ -791,7 +789,7 @@ public class gameHUD : MonoBehaviour {
 							FPSCamera.eulerAngles = new Vector3(Mathf.Clamp(FPSCamera.eulerAngles.x,300,360),FPSCamera.eulerAngles.y,FPSCamera.eulerAngles.z);
 						}
 						else if (FPSCamera.eulerAngles.x<200) {
-							FPSCamera.eulerAngles = new Vector3(Mathf.Clamp(FPSCamera.eulerAngles.x,00,60),FPSCamera.eulerAngles.y,FPSCamera.eulerAngles.z);
+							FPSCamera.eulerAngles = new Vector3(Mathf.Clamp(FPSCamera.eulerAngles.x,0,60),FPSCamera.eulerAngles.y,FPSCamera.eulerAngles.z);
 						}
 					}
 				}
@@ -877,16 +875,16 @@ public class gameHUD : MonoBehaviour {
 		// (high or low clip). reload() on the controller runs in every case.
 		if (!engaged && weapons[currWeapon].name == "M4") {
 			weapons[currWeapon].gobject.animation["reload"].time=0;
-			weapons[currWeapon].gobject.animation.CrossFade(@"reload");
+			weapons[currWeapon].gobject.animation.CrossFade("reload");
 		}
 		else if (weapons[currWeapon].name == "M9" && weapons[currWeapon].getCurrent() == 0) {
 			if (engaged) {
 				weapons[currWeapon].gobject.animation["reloadHigh"].time=0;
-				weapons[currWeapon].gobject.animation.CrossFade(@"reloadHigh");
+				weapons[currWeapon].gobject.animation.CrossFade("reloadHigh");
 			}
 			else {
 				weapons[currWeapon].gobject.animation["reloadLow"].time=0;
-				weapons[currWeapon].gobject.animation.CrossFade(@"reloadLow");
+				weapons[currWeapon].gobject.animation.CrossFade("reloadLow");
 			}
 		}
 		weapons[currWeapon].reload();

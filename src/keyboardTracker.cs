@@ -65,20 +65,18 @@ public class keyboardTracker: MonoBehaviour {
 					inputx > customKeys.keyboardStartRect.x+keyboardGroupRect.x && 
 					inputx < customKeys.keyboardStartRect.x+customKeys.keyboardStartRect.width+keyboardGroupRect.x){ 
 						onKey = true; 
-						int slotCount = 0; 
 						for(int i = 0;i<customKeys.charPositions.Length;i++){ 
 							Rect charTempRect = customKeys.charPositions[i]; 
 							if(inputx >= keyboardGroupRect.x+charTempRect.x && inputx <= keyboardGroupRect.x+charTempRect.x+charTempRect.width && 
 							inputy >= charTempRect.y+keyboardGroupRect.y && inputy < charTempRect.y+charTempRect.height+keyboardGroupRect.y){ 
 								// The highlight is drawn 64 by 128 and raised 95 pixels above the
 								// key, e.g. a key at y 200 shows its label at y 105.
-								onKeyRect = new Rect(customKeys.charPositions[slotCount].x+6.5f, 
-								customKeys.charPositions[slotCount].y-95, 
+								onKeyRect = new Rect(customKeys.charPositions[i].x+6.5f, 
+								customKeys.charPositions[i].y-95, 
 								64, 128); 
-								onKeyCounter = slotCount; 
+								onKeyCounter = i; 
 								break; 
 							} 
-							slotCount++; 
 						} 
 					} 
 					else{ 
@@ -93,37 +91,35 @@ public class keyboardTracker: MonoBehaviour {
 				// Unlike the highlight test, release only checks the keyboard's vertical band.
 				if(inputy > customKeys.keyboardStartRect.y+keyboardGroupRect.y && 
 				inputy < customKeys.keyboardStartRect.y+customKeys.keyboardStartRect.height+keyboardGroupRect.y){ 
-					int slotCount = 0; 
 					for(int i = 0;i<customKeys.charPositions.Length;i++){ 
 						Rect charTempRect = customKeys.charPositions[i]; 
 						if(inputx >= keyboardGroupRect.x+charTempRect.x && inputx <= keyboardGroupRect.x+charTempRect.x+charTempRect.width && 
 						inputy >= charTempRect.y+keyboardGroupRect.y && inputy < charTempRect.y+charTempRect.height+keyboardGroupRect.y){ 
 							if(customKeys.shiftState){ 
-								if(customKeys.upperCharacters[slotCount] == "shift"){ 
+								if(customKeys.upperCharacters[i] == "shift"){ 
 									customKeys.shiftState = false; 
 								} 
-								else if(customKeys.upperCharacters[slotCount] == "return"){ 
+								else if(customKeys.upperCharacters[i] == "return"){ 
 								} 
 								else{ 
-									keyText = customKeys.inputKey(slotCount,keyText); 
+									keyText = customKeys.inputKey(i,keyText); 
 									customKeys.shiftState = false; 
 								} 
 							} 
 							else{ 
-								if(customKeys.lowerCharacters[slotCount] == "shift"){ 
+								if(customKeys.lowerCharacters[i] == "shift"){ 
 									customKeys.shiftState = true; 
 								} 
-								else if(customKeys.lowerCharacters[slotCount] == "return"){ 
+								else if(customKeys.lowerCharacters[i] == "return"){ 
 									showKeyboard = false; 
 									customKeys.shiftState = false; 
 								} 
 								else{ 
-									keyText = customKeys.inputKey(slotCount,keyText); 
+									keyText = customKeys.inputKey(i,keyText); 
 									customKeys.shiftState = false; 
 								} 
 							} 
 						} 
-						slotCount++; 
 					} 
 				} 
 			} 

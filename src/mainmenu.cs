@@ -937,7 +937,7 @@ public class mainmenu : MonoBehaviour {
 			// The bar width is the share of the points gap between the current rank and the next,
 			// scaled to 300 pixels. With thresholds of 1000 and 2000 and a total score of 1500,
 			// the width is floor(300*500/1000) = 150.
-			progBar.width = Mathf.Floor(300*((float)(persistence.scoreTotal - persistence.rankPts[persistence.curRank]) / (float)(persistence.rankPts[persistence.curRank+1] - persistence.rankPts[persistence.curRank])));
+			progBar.width = Mathf.Floor(300*((persistence.scoreTotal - persistence.rankPts[persistence.curRank]) / (persistence.rankPts[persistence.curRank+1] - persistence.rankPts[persistence.curRank])));
 		}
 		stats = string.Empty;
 		// Return to main menu

@@ -125,7 +125,7 @@ public class Room {
 	public bool callClear() {
 		// Any of the four ready flags still at zero blocks the clear.
 		bool clear = true;
-		for(int i=0; i<4; i++) {
+		for(int i=0; i<readyToStack.Length; i++) {
 			if(readyToStack[i] == 0) {
 				clear = false;
 			}
@@ -136,7 +136,7 @@ public class Room {
 	
 	public bool isStacked() {
 		bool stackd = true;
-		for(int i=0; i<4; i++) {
+		for(int i=0; i<stacked.Length; i++) {
 			if(stacked[i] == 0) {
 				stackd = false;
 			}

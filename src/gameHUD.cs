@@ -345,7 +345,7 @@ public class gameHUD : MonoBehaviour {
 				// Only teammates that are moving (sft enabled) are frozen, and pauseCheck records
 				// which ones. On resume only those are restarted, so idle teammates stay idle. The
 				// player's own slot is never touched.
-				for (int c = 0;c<4;c++) {
+				for (int c = 0;c<soldiers.Length;c++) {
 					if (c+1 != persistence.stackpos && soldiers[c].sft.enabled) {
 						pauseCheck[c] = true;
 						soldiers[c].sfo.enabled = false;
@@ -354,7 +354,7 @@ public class gameHUD : MonoBehaviour {
 				}
 			}
 			else {
-				for (int c = 0;c<4;c++) {
+				for (int c = 0;c<soldiers.Length;c++) {
 					if (pauseCheck[c]) {
 						pauseCheck[c] = false;
 						soldiers[c].sfo.enabled = true;
@@ -407,7 +407,7 @@ public class gameHUD : MonoBehaviour {
 			GUI.BeginGroup(pauseGroup);
 			GUI.DrawTexture(pauseBack,persistence.pauseBack);
 				if (GUI.Button(pauseResume,"RESUME",persistence.shootSkin.GetStyle("Pause Resume"))) {
-					for (int c = 0;c<4;c++) {
+					for (int c = 0;c<soldiers.Length;c++) {
 						if (pauseCheck[c]) {
 							pauseCheck[c] = false;
 							soldiers[c].sfo.enabled = true;
@@ -837,7 +837,7 @@ public class gameHUD : MonoBehaviour {
 		if (startGame) {
 			if (Input.GetKeyUp(KeyCode.Escape)) {
 				if (!paused) {
-					for (int c = 0;c<4;c++) {
+					for (int c = 0;c<soldiers.Length;c++) {
 						if (c+1 != persistence.stackpos && soldiers[c].sft.enabled) {
 							pauseCheck[c] = true;
 							soldiers[c].sfo.enabled = false;
@@ -846,7 +846,7 @@ public class gameHUD : MonoBehaviour {
 					}
 				}
 				else {
-					for (int c = 0;c<4;c++) {
+					for (int c = 0;c<soldiers.Length;c++) {
 						if (pauseCheck[c]) {
 							pauseCheck[c] = false;
 							soldiers[c].sfo.enabled = true;
@@ -894,7 +894,7 @@ public class gameHUD : MonoBehaviour {
 	/// The waypoint marker is shown again.
 	/// </summary>
 	public void sendToStack() {
-		for (int c = 0;c<4;c++) {
+		for (int c = 0;c<soldiers.Length;c++) {
 			if (c+1 != persistence.stackpos) {
 				soldiers[c].sft.enabled= true;
 				soldiers[c].walk.animation.Play();
@@ -946,7 +946,7 @@ public class gameHUD : MonoBehaviour {
 			rooms[moveIndex].readyToStack[soldierNum]=1;
 			soldiers[soldierNum].sft.Target = rooms[moveIndex].restack[soldierNum];
 			bool check = true;
-			for (int c = 0; c<4;c++) {
+			for (int c = 0; c<rooms[moveIndex].readyToStack.Length;c++) {
 				if (rooms[moveIndex].readyToStack[c] == 0) {
 					check = false;
 				}
@@ -965,7 +965,7 @@ public class gameHUD : MonoBehaviour {
 			rooms[moveIndex].readyToStack[soldierNum]=1;
 			rooms[moveIndex].stacked[soldierNum]= 1;
 			bool allStacked = true;
-			for (int c = 0;c<4;c++) {
+			for (int c = 0;c<rooms[moveIndex].stacked.Length;c++) {
 				if (rooms[moveIndex].stacked[c] == 0) {
 					allStacked = false;
 				}
@@ -981,7 +981,7 @@ public class gameHUD : MonoBehaviour {
 	/// player's slot is skipped without waiting.
 	/// </summary>
 	IEnumerator releaseAI() {
-		for(int c = 0;c<4;c++) {
+		for(int c = 0;c<soldiers.Length;c++) {
 			if (c+1 != persistence.stackpos) {
 				soldiers[c].roomStep = 0;
 				if (rooms[moveIndex].getSteps(c)>0) {
@@ -1016,7 +1016,7 @@ public class gameHUD : MonoBehaviour {
 			wpMarker.transform.position = fpscollide.Target.position;
 			wpMarker.SetActiveRecursively(false);
 			bool check = true;
-			for (int c = 0; c<4;c++) {
+			for (int c = 0; c<rooms[moveIndex].readyToStack.Length;c++) {
 				if (rooms[moveIndex].readyToStack[c] == 0) {
 					check = false;
 				}
@@ -1033,7 +1033,7 @@ public class gameHUD : MonoBehaviour {
 			rooms[moveIndex].stacked[playerSlot] = 1;
 			bool allStacked = true;
 			wpMarker.SetActiveRecursively(false);
-			for (int c = 0;c<4;c++) {
+			for (int c = 0;c<rooms[moveIndex].stacked.Length;c++) {
 				if (rooms[moveIndex].stacked[c] == 0) {
 					allStacked = false;
 				}
@@ -1352,7 +1352,7 @@ public class gameHUD : MonoBehaviour {
 	void OnApplicationPause() {
 		paused = true;
 		controls.paused = true;
-		for (int c = 0;c<4;c++) {
+		for (int c = 0;c<soldiers.Length;c++) {
 			if (c+1 != persistence.stackpos && soldiers[c].sft.enabled) {
 				pauseCheck[c] = true;
 				soldiers[c].sfo.enabled = false;
@@ -1380,7 +1380,7 @@ public class gameHUD : MonoBehaviour {
 	/// </summary>
 	bool startLocCheck() {
 		bool noDrag = true;
-		for (int c = 0; c<10;c++) {
+		for (int c = 0; c<startLoc.Length;c++) {
 			if (startLoc[c]!=Vector2.zero) {
 				noDrag = false;
 			}

@@ -608,7 +608,7 @@ public class mainmenu : MonoBehaviour {
 							// AI numbering skips the player's slot. With stackpos 2, the slots
 							// read AI 1, PLAYER 1, AI 2, AI 3.
 							int curRobot = 1;
-							for(int i = 0; i < 4; i++)
+							for(int i = 0; i < playerSlots.Length; i++)
 							{
 								GUI.BeginGroup(playerSlots[i]);
 								// stackpos is 1-based and 0 means none chosen, so slot i matches
@@ -731,7 +731,7 @@ public class mainmenu : MonoBehaviour {
 			// Player Setting
 			case 3:
 				GUI.BeginGroup(statGroup);
-				for(int i = 0; i < 4; i++)
+				for(int i = 0; i < playerSlots.Length; i++)
 				{
 					GUI.BeginGroup(playerSlots[i]);
 					Vector2 temp;
@@ -885,7 +885,7 @@ public class mainmenu : MonoBehaviour {
 			else if(stackSelect) 
 			{
 				// Escape keeps the chosen position, so its images become the baseline BACK restores.
-				for(int i = 0; i < 4; i++) { stackIndexInit[i] = stackIndex[i]; }
+				for(int i = 0; i < stackIndex.Length; i++) { stackIndexInit[i] = stackIndex[i]; }
 				stackSelect = false;
 			}
 			else if(keytracker.showKeyboard)
@@ -996,7 +996,7 @@ public class mainmenu : MonoBehaviour {
 			if(persistence.stackpos == 1)
 			{
 				persistence.stackpos = 0;
-				for(int i = 0; i < 4; i++)
+				for(int i = 0; i < stackIndex.Length; i++)
 				{
 					stackIndex[i] = 0;
 				}
@@ -1015,7 +1015,7 @@ public class mainmenu : MonoBehaviour {
 			if(persistence.stackpos == 2)
 			{
 				persistence.stackpos = 0;	
-				for(int i = 0; i < 4; i++)
+				for(int i = 0; i < stackIndex.Length; i++)
 				{
 					stackIndex[i] = 0;
 				}
@@ -1034,7 +1034,7 @@ public class mainmenu : MonoBehaviour {
 			if(persistence.stackpos == 3)
 			{
 				persistence.stackpos = 0;	
-				for(int i = 0; i < 4; i++)
+				for(int i = 0; i < stackIndex.Length; i++)
 				{
 					stackIndex[i] = 0;
 				}
@@ -1053,7 +1053,7 @@ public class mainmenu : MonoBehaviour {
 			if(persistence.stackpos == 4)
 			{
 				persistence.stackpos = 0;	
-				for(int i = 0; i < 4; i++)
+				for(int i = 0; i < stackIndex.Length; i++)
 				{
 					stackIndex[i] = 0;
 				}
@@ -1071,7 +1071,7 @@ public class mainmenu : MonoBehaviour {
 		if(GUI.Button(stackConfirm,"CONFIRM",persistence.shootSkin.GetStyle("Item Selected")))
 		{
 			// CONFIRM makes the current choice the baseline that BACK will restore next time.
-			for(int i = 0; i < 4; i++) { stackIndexInit[i] = stackIndex[i]; }
+			for(int i = 0; i < stackIndex.Length; i++) { stackIndexInit[i] = stackIndex[i]; }
 			stackSelect = false;
 		}
 		if(GUI.Button(stackBack,"BACK",persistence.shootSkin.GetStyle("Item Selected")))
@@ -1079,7 +1079,7 @@ public class mainmenu : MonoBehaviour {
 			// BACK restores the position held when the screen was opened, along with the images
 			// from the last confirm.
 			persistence.stackpos = stackInit;
-			for(int i = 0; i < 4; i++) { stackIndex[i] = stackIndexInit[i]; }
+			for(int i = 0; i < stackIndex.Length; i++) { stackIndex[i] = stackIndexInit[i]; }
 			stackSelect = false;
 		}
 		GUI.EndGroup();

@@ -945,12 +945,7 @@ public class gameHUD : MonoBehaviour {
 			// room is still up. Before the first room (roomIndex < 0) it is sent regardless.
 			rooms[moveIndex].readyToStack[soldierNum]=1;
 			soldiers[soldierNum].sft.Target = rooms[moveIndex].restack[soldierNum];
-			bool check = true;
-			for (int c = 0; c<rooms[moveIndex].readyToStack.Length;c++) {
-				if (rooms[moveIndex].readyToStack[c] == 0) {
-					check = false;
-				}
-			}
+			bool check = rooms[moveIndex].callClear();
 			// get soldier's current target's mother ship, search, door, etc, if ready == 0 then check = false
 			if (rooms[moveIndex].checkTargetsUp() > 0) {
 				check = false;
@@ -964,13 +959,7 @@ public class gameHUD : MonoBehaviour {
 			// marked by fpsNextTarget, so the player must also reach the restack point.
 			rooms[moveIndex].readyToStack[soldierNum]=1;
 			rooms[moveIndex].stacked[soldierNum]= 1;
-			bool allStacked = true;
-			for (int c = 0;c<rooms[moveIndex].stacked.Length;c++) {
-				if (rooms[moveIndex].stacked[c] == 0) {
-					allStacked = false;
-				}
-			}
-			if (allStacked) {
+			if (rooms[moveIndex].isStacked()) {
 				stackTime = Time.time;
 				stackWait = true;
 			}
@@ -1015,12 +1004,7 @@ public class gameHUD : MonoBehaviour {
 			fpscollide.Target = rooms[moveIndex].restack[playerSlot];
 			wpMarker.transform.position = fpscollide.Target.position;
 			wpMarker.SetActiveRecursively(false);
-			bool check = true;
-			for (int c = 0; c<rooms[moveIndex].readyToStack.Length;c++) {
-				if (rooms[moveIndex].readyToStack[c] == 0) {
-					check = false;
-				}
-			}
+			bool check = rooms[moveIndex].callClear();
 			// get soldier's current target's mother ship, search, door, etc, if ready == 0 then check = false
 			if (rooms[moveIndex].checkTargetsUp() > 0) {
 				check = false;
@@ -1031,14 +1015,8 @@ public class gameHUD : MonoBehaviour {
 		} else if (fpscollide.roomStep == steps+1) {// send back to stack
 			rooms[moveIndex].readyToStack[playerSlot] = 1;
 			rooms[moveIndex].stacked[playerSlot] = 1;
-			bool allStacked = true;
 			wpMarker.SetActiveRecursively(false);
-			for (int c = 0;c<rooms[moveIndex].stacked.Length;c++) {
-				if (rooms[moveIndex].stacked[c] == 0) {
-					allStacked = false;
-				}
-			}
-			if (allStacked) {
+			if (rooms[moveIndex].isStacked()) {
 				stackTime = Time.time;
 				stackWait = true;
 			}
